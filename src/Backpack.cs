@@ -18,6 +18,10 @@ public class Backpack : MonoBehaviour
 
     private void Awake()
     {
+        Load();
+
+        // A new game, with nothing saved, starts with one pet of rolled stats.
+        if (breeds.Count == 0) AddBreed(Instantiate(petPrefab, player.transform.position, player.transform.rotation, player.transform).GetComponent<Breed>());
     }
 
     private void Load()
@@ -27,7 +31,7 @@ public class Backpack : MonoBehaviour
 
         for(int i = 0; i < count; i++)
         {
-            LoadBreed(i);
+            breeds.Add(LoadBreed(i));
         }
     }
 
@@ -75,7 +79,7 @@ public class Backpack : MonoBehaviour
         return b;
     }
 
-    private void AddBreed(Breed b)
+    public void AddBreed(Breed b)
     {
         breeds.Add(b);
         // Every add rewrites all entries.

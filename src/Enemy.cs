@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Any contact with this enemy starts a fight.
+/// Any contact with this enemy opens the backpack, where the player picks a pet to fight it.
 /// </summary>
 [RequireComponent(typeof(BoxCollider))]
 public class Enemy : MonoBehaviour {
@@ -15,7 +15,7 @@ public class Enemy : MonoBehaviour {
         {
             Debug.Log("Hit");
             GameObject gm = GameObject.FindGameObjectWithTag("GameController");
-            gm.GetComponent<GameManager>().StartFight(this.gameObject);
+            gm.GetComponent<GameManager>().OpenBackpack(this.gameObject);
         }
     }
 
@@ -29,7 +29,7 @@ public class Enemy : MonoBehaviour {
         {
             Debug.Log("Hit");
             GameObject gm = GameObject.FindGameObjectWithTag("GameController");
-            gm.GetComponent<GameManager>().StartFight(this.gameObject);
+            gm.GetComponent<GameManager>().OpenBackpack(this.gameObject);
         }
     }
 

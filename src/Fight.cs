@@ -41,8 +41,13 @@ public class Fight : MonoBehaviour
     [SerializeField] private float ADmgMultiplier = 20;
 
 
-    private void Start()
+    private void OnEnable()
     {
+        // Runs each time the panel opens: the previous fight's copies go.
+        fightRunning = true;
+        foreach (Transform t in MonsuTarget) Destroy(t.gameObject);
+        foreach (Transform t in PlayerTarget) Destroy(t.gameObject);
+
         // The opponent comes from FightStarter and the player's pet from PlayerFighter; both must
         // hold a Breed in their children.
         AI = gm.FightStarter.GetComponentInChildren<Breed>();
@@ -69,8 +74,8 @@ public class Fight : MonoBehaviour
             // Delay in seconds before the AI's next manual attack, from 0.1 to 3.
             float randomtimeb = Random.Range(0.1f, 3);
 
-            StartCoroutine(PlayerAA(Player.autospeed, Player.autodamage));
-            StartCoroutine(AIAA(AI.autospeed, AI.autodamage));
+            StartCoroutine(PlayerAA(Player.autospeed, Playerautodamage));
+            StartCoroutine(AIAA(AI.autospeed, AIautodamage));
             StartCoroutine(AITTH(randomtimeb)); //time till hit
         }
 
@@ -136,6 +141,16 @@ public class Fight : MonoBehaviour
        
     private void NewBreed()
     {
+        // Acts once when the fight is over: the opponent leaves the map, and after a win a copy of it
+        // joins the backpack.
+        if (fightRunning || !gm.FightStarter) return;
+
+        if (gm.PlayerWon)
+        {
+            var backpack = gm.backpack.GetComponentInChildren<Backpack>();
+            backpack.AddBreed(AI.Copy(backpack.player.transform).GetComponent<Breed>());
+        }
+        Destroy(gm.FightStarter);
     }
 
     IEnumerator PlayerAA(float PAAS, float PADMG)// Player auto attack, time by speed

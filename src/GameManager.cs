@@ -12,6 +12,7 @@ public class GameManager : MonoBehaviour
     public GameObject backpack;
     public GameObject fightGame;
     public GameObject Credits;
+    public GameObject shop;
 
     public GameObject FightStarter;
     public GameObject PlayerFighter;
@@ -36,6 +37,7 @@ public class GameManager : MonoBehaviour
         backpack.SetActive(false);
         fightGame.SetActive(false);
         Credits.SetActive(false);
+        shop.SetActive(false);
     }
 
     public void Exit()
@@ -97,7 +99,7 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// PlayerFighter is set before fightGame is activated, because Fight.Start reads it then.
+    /// PlayerFighter is set before fightGame is activated, because Fight.OnEnable reads it then.
     /// </summary>
     public void StartFight(GameObject gameObject)
     {
@@ -116,8 +118,17 @@ public class GameManager : MonoBehaviour
         fightGame.SetActive(false);
     }
 
-    public void OpenShop(){}
-    public void CloseShop(){}
+    public void OpenShop()
+    {
+        shop.SetActive(true);
+        gameView.SetActive(false);
+    }
+
+    public void CloseShop()
+    {
+        shop.SetActive(false);
+        gameView.SetActive(true);
+    }
 
     // Update is called once per frame
     void Update()

@@ -15,7 +15,7 @@ public class NavFollow : MonoBehaviour
 	public float stopDist = 2.5f, reroute = 0.1f;
 	public float randMin = 5f, randMax = 15f;
 
-	void Start ()
+	void OnEnable ()
 	{
 		agent = GetComponent<NavMeshAgent>();
 		destination = agent.destination;
