@@ -34,6 +34,8 @@ public class Fight : MonoBehaviour
     public float AIAttackTimer;    //die Zeit bis zum nächsten AIAngriff
 
     private bool fightRunning = true;
+    // Set while the attack's coroutine waits, so each attacker has one attack under way at a time.
+    private bool playerAARunning, aiAARunning, aiTTHRunning;
 
     //Multiplikatoren
     [SerializeField] private float HpMultiplier = 10000;
@@ -45,6 +47,8 @@ public class Fight : MonoBehaviour
     {
         // Runs each time the panel opens: the previous fight's copies go.
         fightRunning = true;
+        // Disabling the panel dropped the coroutines that were still waiting.
+        playerAARunning = aiAARunning = aiTTHRunning = false;
         foreach (Transform t in MonsuTarget) Destroy(t.gameObject);
         foreach (Transform t in PlayerTarget) Destroy(t.gameObject);
 
@@ -74,9 +78,9 @@ public class Fight : MonoBehaviour
             // Delay in seconds before the AI's next manual attack, from 0.1 to 3.
             float randomtimeb = Random.Range(0.1f, 3);
 
-            StartCoroutine(PlayerAA(Player.autospeed, Playerautodamage));
-            StartCoroutine(AIAA(AI.autospeed, AIautodamage));
-            StartCoroutine(AITTH(randomtimeb)); //time till hit
+            if (!playerAARunning) StartCoroutine(PlayerAA(Player.autospeed, Playerautodamage));
+            if (!aiAARunning) StartCoroutine(AIAA(AI.autospeed, AIautodamage));
+            if (!aiTTHRunning) StartCoroutine(AITTH(randomtimeb)); //time till hit
         }
 
         NewBreed();
@@ -157,14 +161,18 @@ public class Fight : MonoBehaviour
     {
         // Waits 3 - autospeed seconds, so autospeed 1 gives 2 s and an autospeed of 3 or more
         // gives no wait.
+        playerAARunning = true;
         yield return new WaitForSeconds(3 - PAAS);
         AiTakeDmg(PADMG);
+        playerAARunning = false;
     }
 
     IEnumerator AIAA(float AIAAS, float AIADMG)// Ai auto attack, time by speed
     {
+        aiAARunning = true;
         yield return new WaitForSeconds(3 - AIAAS);
         PlayerTakeDmg(AIADMG);
+        aiAARunning = false;
     }
 
     /// <summary>
@@ -173,7 +181,9 @@ public class Fight : MonoBehaviour
     /// </summary>
     IEnumerator AITTH(float t)
     {
+        aiTTHRunning = true;
         yield return new WaitForSeconds(t);
         AIDmgButton();
+        aiTTHRunning = false;
     }
 }

@@ -187,16 +187,19 @@ public class GameTests
         Assert.Equal(2, PlayerPrefs.GetInt("BreedsCount"));
 
         gm.EndFight();
-        SetStats(pet, 0.0001f, 20, 0, 0);
+        SetStats(pet, 1, 20, 0, 0);
         var second = Encounter();
         foe = second.GetComponentInChildren<Breed>();
-        SetStats(foe, 1, 1, 1000, 2.9f);
+        SetStats(foe, 1, 1, 100, 2);
         Example.Viewers(gm)[0].Pressed();
         Engine.Frame();
         Assert.Equal($"PLAYER: {Mathf.FloorToInt(pet.hp * 10000)} AI: {Mathf.FloorToInt(foe.hp * 10000)}", fight.healths.text);
         Assert.Equal(1, fight.MonsuTarget.childCount);
 
-        Frames(100);
+        // The foe's auto attack takes 2000 once a second, not every step; its button takes at most 200 a second.
+        Frames(75);
+        Assert.InRange(int.Parse(fight.healths.text.Split(' ')[1]), 7600, 8000);
+        Frames(400);
         Assert.False(gm.PlayerWon);
         Assert.True(!second);
         Assert.Equal(2, backpack.breeds.Count);
