@@ -31,20 +31,19 @@ public class Breed : MonoBehaviour
         float d = Random.value;
         float e = Random.value;
 
-        float ab = a * a;
         float cb = b * c;
         float ed = e * d;
 
-        // Each stat is its roll divided by this sum. For example, all rolls 0.5 give later = 0.75,
-        // hp ≈ 0.667 and damage ≈ 0.667 + 0.25 = 0.917. Rolls near zero make later small and the
+        // Each stat is its roll divided by this sum. For example, all rolls 0.5 give sum = 0.75,
+        // hp ≈ 0.667 and damage ≈ 0.667 + 0.25 = 0.917. Rolls near zero make sum small and the
         // stats large.
-        float later = (ab) + (cb) + (ed);
+        float sum = a * a + cb + ed;
 
-        hp = a / later;
-        damage = b / later + cb;
-        speed = c / later + cb;
-        autodamage = d / later + ed;
-        autospeed = e / later + ed;
+        hp = a / sum;
+        damage = b / sum + cb;
+        speed = c / sum + cb;
+        autodamage = d / sum + ed;
+        autospeed = e / sum + ed;
     }
 
     private void Start()
