@@ -76,11 +76,11 @@ public class Fight : MonoBehaviour
         if (fightRunning)
         {
             // Delay in seconds before the AI's next manual attack, from 0.1 to 3.
-            float randomtimeb = Random.Range(0.1f, 3);
+            float aiHitDelay = Random.Range(0.1f, 3);
 
             if (!playerAARunning) StartCoroutine(PlayerAA(Player.autospeed, Playerautodamage));
             if (!aiAARunning) StartCoroutine(AIAA(AI.autospeed, AIautodamage));
-            if (!aiTTHRunning) StartCoroutine(AITTH(randomtimeb)); //time till hit
+            if (!aiTTHRunning) StartCoroutine(AITTH(aiHitDelay)); //time till hit
         }
 
         NewBreed();
