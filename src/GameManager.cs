@@ -58,10 +58,10 @@ public class GameManager : MonoBehaviour
     /// FightStarter is set before the fight begins, because Fight reads it as the opponent. Prepare
     /// rebuilds the pet list before the panel shows.
     /// </summary>
-    public void OpenBackpack(GameObject gameObject)
+    public void OpenBackpack(GameObject enemy)
     {
         backpack.GetComponentInChildren<Backpack>().Prepare();
-        FightStarter = gameObject;
+        FightStarter = enemy;
 
         backpack.SetActive(true);
         gameView.SetActive(false);
@@ -101,9 +101,9 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// PlayerFighter is set before fightGame is activated, because Fight.OnEnable reads it then.
     /// </summary>
-    public void StartFight(GameObject gameObject)
+    public void StartFight(GameObject pet)
     {
-        PlayerFighter = gameObject;
+        PlayerFighter = pet;
         CloseBackpack();
         gameView.SetActive(false);
         mainMenu.SetActive(false);
